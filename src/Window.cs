@@ -73,7 +73,7 @@ class Window : InputHandler
 		{
 			button.SetActionUponClick(method, _target, argument);
 		}
-		button.SetVisible(_root.active);
+		button.SetState(eButtonState.NORMAL);
 		_buttons.Add(button);
 		return button;
 	}
@@ -97,7 +97,7 @@ class Window : InputHandler
 		_root.SetActiveRecursively(true);
 		foreach(Button button in _buttons)
 		{
-			button.SetState(eButtonState.NORMAL);
+			button.SetVisible(true);
 		}
 		Singleton.GetInstance()._inputManager.PushLayer(eInputLayers.WINDOW, this, LayerControl.BLOCK_BELOW_LAYERS);
 		_movement._state = windowState.NORMAL;
