@@ -46,7 +46,7 @@ class StationParticleEffectsManager
 		_stationAvailable.Clear();
 		_stationAvailable.Add(stationType.STATION_BONE      , "anim_hammer");
 		_stationAvailable.Add(stationType.STATION_MAKEUP    , "anim_make up");
-		// The trailing "2" matters: PopulateBank strips the last two characters of this name to
+		// The trailing "2" matters: PopulateBank strips the last character of this name to
 		// find the secondary dress animation.
 		_stationAvailable.Add(stationType.STATION_DRESS     , "anim_dress2");
 		_stationAvailable.Add(stationType.STATION_VOODOO    , "anim_ghost");
@@ -217,9 +217,9 @@ class StationParticleEffectsManager
 				
 				if(anim2 == null)
 				{
-					// Removing the last two characters turns "anim_dress2" into "anim_dress", the
+					// Removing the last character turns "anim_dress2" into "anim_dress", the
 					// secondary animation, which starts hidden.
-					string name = _stationAvailable[type].Remove( _stationAvailable[type].Length - 2);
+					string name = _stationAvailable[type].Remove( _stationAvailable[type].Length - 1);
 					Debug.Log("Preparing "+name);
 
 					anim2 = new AnimatedSprite(name,"Images/Effects/"+name, _stationAnimationEffects);

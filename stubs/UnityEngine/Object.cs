@@ -60,12 +60,16 @@ namespace UnityEngine
 
 		public T GetComponent<T>() where T : class { return gameObject.GetComponent<T>(); }
 
+		/// <summary>An exception in a script is logged and the frame goes on, as in the engine.</summary>
 		internal void Call(string method)
 		{
 			for (Type t = GetType(); t != null && t != typeof(Component); t = t.BaseType)
 			{
 				MethodInfo mi = t.GetMethod(method, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly, null, Type.EmptyTypes, null);
-				if (mi != null) { mi.Invoke(this, null); return; }
+				if (mi == null) continue;
+				try { mi.Invoke(this, null); }
+				catch (TargetInvocationException e) { Engine.Print("Exception: " + e.InnerException); }
+				return;
 			}
 		}
 
