@@ -25,7 +25,7 @@ static class Scenes
 				}
 				else
 				{
-					Engine.Output("(scene " + name + " holds no script of this code: it stays empty)");
+					Engine.Output?.Invoke("(scene " + name + " holds no script of this code: it stays empty)");
 				}
 				break;
 		}

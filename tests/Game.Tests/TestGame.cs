@@ -1,0 +1,105 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>
+/// Starts the game afresh as the player does, with an empty persistent data folder, and reads
+/// what the screen would show.
+/// </summary>
+static class TestGame
+{
+	public static readonly string Assets = FindAssets();
+
+	private static string FindAssets()
+	{
+		string dir = AppContext.BaseDirectory;
+		while(!Directory.Exists(Path.Combine(dir, "Assets", "Resources")))
+		{
+			dir = Path.GetDirectoryName(dir);
+		}
+		return Path.Combine(dir, "Assets");
+	}
+
+	/// <summary>
+	/// Forgets the game's singletons and every object, then loads the scene (none for null).
+	/// </summary>
+	public static void Start(string scene = null, int width = 1024, int height = 768, string dataPath = null)
+	{
+		Engine.Reset();
+		typeof(Singleton).GetField("_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+		typeof(ProfileManager).GetField("_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+		Screen.width = Screen.currentResolution.width = width;
+		Screen.height = Screen.currentResolution.height = height;
+		Screen.fullScreen = false;
+		Application.dataPath = dataPath ?? Assets;
+		Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "gametest" + Guid.NewGuid().ToString("N"));
+		Engine.Output = null;
+		Engine.SceneBuilder = Scenes.Build;
+		if(scene != null)
+		{
+			Engine.LoadScene(scene);
+		}
+	}
+
+	/// <summary>
+	/// A new data folder holding the resources that the Singleton reads, for a test's own files.
+	/// </summary>
+	public static string DataCopy()
+	{
+		string data = Path.Combine(Path.GetTempPath(), "gamedata" + Guid.NewGuid().ToString("N"));
+		Directory.CreateDirectory(Path.Combine(data, "Resources", "Text"));
+		foreach(string file in new[] { "PNGXML.xml", "Text/stringtable.xml" })
+		{
+			File.Copy(Path.Combine(Assets, "Resources", file), Path.Combine(data, "Resources", file));
+		}
+		return data;
+	}
+
+	public static void Frames(int count)
+	{
+		for(int i = 0; i < count; i++)
+		{
+			Engine.Frame(0.02f);
+		}
+	}
+
+	/// <summary>
+	/// Down, up, and a frame after.
+	/// </summary>
+	public static void Click(float x, float y)
+	{
+		Engine.Click(x, y);
+		Frames(3);
+	}
+
+	public static List<string> Texts()
+	{
+		return Engine.Objects.Where(o => o.activeInHierarchy).Select(o => o.GetComponent<GUIText>())
+			.Where(t => t != null).Select(t => t.text).ToList();
+	}
+
+	/// <summary>
+	/// The shown picture of the object with this name, or null.
+	/// </summary>
+	public static GUITexture Shown(string name)
+	{
+		return Engine.Objects.Where(o => o.activeInHierarchy && o.name == name)
+			.Select(o => o.GetComponent<GUITexture>()).FirstOrDefault(t => t != null);
+	}
+
+	public static List<string> LoadedScenes()
+	{
+		return Engine.Log.Where(l => l.StartsWith("Scene loaded: ")).Select(l => l.Substring(14)).ToList();
+	}
+
+	public static void NoExceptions()
+	{
+		Assert.DoesNotContain(Engine.Log, l => l.StartsWith("Exception"));
+	}
+}
