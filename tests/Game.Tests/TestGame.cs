@@ -29,7 +29,7 @@ static class TestGame
 	/// <summary>
 	/// Forgets the game's singletons and every object, then loads the scene (none for null).
 	/// </summary>
-	public static void Start(string scene = null, int width = 1024, int height = 768, string dataPath = null)
+	public static void Start(string scene = null, int width = 1024, int height = 768, string dataPath = null, bool keepSave = false)
 	{
 		Engine.Reset();
 		typeof(Singleton).GetField("_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
@@ -37,8 +37,13 @@ static class TestGame
 		Screen.width = Screen.currentResolution.width = width;
 		Screen.height = Screen.currentResolution.height = height;
 		Screen.fullScreen = false;
+		// Fixed at the class's first use in a run, as each run of the game is a new process.
+		GameConstants.HUD_SCALE = new Vector3(width / 1024f, height / 768f, 1);
 		Application.dataPath = dataPath ?? Assets;
-		Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "gametest" + Guid.NewGuid().ToString("N"));
+		if(!keepSave)
+		{
+			Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "gametest" + Guid.NewGuid().ToString("N"));
+		}
 		Engine.Output = null;
 		Engine.SceneBuilder = Scenes.Build;
 		if(scene != null)
@@ -78,10 +83,13 @@ static class TestGame
 		Frames(3);
 	}
 
+	/// <summary>
+	/// The shown texts, their line breaks as spaces.
+	/// </summary>
 	public static List<string> Texts()
 	{
 		return Engine.Objects.Where(o => o.activeInHierarchy).Select(o => o.GetComponent<GUIText>())
-			.Where(t => t != null).Select(t => t.text).ToList();
+			.Where(t => t != null).Select(t => t.text.Replace("\n", " ")).ToList();
 	}
 
 	/// <summary>
