@@ -19,7 +19,7 @@ static class Scenes
 			case "Flush": root.AddComponent<Flush>(); break;
 			case "SpeedTest": root.AddComponent<SpeedTest>().spriteCount = 10; break;
 			default:
-				if(new QLSManager().GetLevelDetails(name) != null)
+				if(Resources.Load("Images/LevelDetails/flleveldata") != null && new QLSManager().GetLevelDetails(name) != null)
 				{
 					root.AddComponent<LevelScene>()._levelName = name;
 				}
