@@ -32,6 +32,7 @@ public class HowToBuryTests
 		Assert.True(Shown("tutorial_button_locked", 360));
 		Assert.True(Shown("arrowleft_locked", 40));
 		Assert.True(Shown("arrowright", 920));
+		Assert.Contains(Engine.Objects, o => o.name == "BGM" && o.GetComponent<AudioSource>().clip.name == "mainmenu");
 		TestGame.NoExceptions();
 	}
 
@@ -83,6 +84,7 @@ public class HowToBuryTests
 		TestGame.Frames(50);
 		Assert.Equal(new[] { "howtobury", "Flush", "mainmenu" }, TestGame.LoadedScenes());
 		Assert.Contains("Welcome", TestGame.Texts());
+		Assert.DoesNotContain(Engine.Objects, o => o.name == "BGM");
 		TestGame.NoExceptions();
 	}
 }

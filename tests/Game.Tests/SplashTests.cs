@@ -55,7 +55,10 @@ public class SplashTests
 		File.Copy(Path.Combine(resources, "Images/black.png"), Path.Combine(data, "Splash", "partner.png"));
 
 		TestGame.Start("Splash", dataPath: data);
-		TestGame.Frames(260);
+		TestGame.Frames(1);
+		// The custom splash is read in the background; frames here are much shorter than real ones.
+		System.Threading.Thread.Sleep(300);
+		TestGame.Frames(259);
 		Assert.InRange(Alpha("partner.png"), 0.01f, 1f);
 		TestGame.Frames(100);
 		Assert.Equal("IntroCinematics", TestGame.LoadedScenes().Last());
