@@ -16,6 +16,21 @@ static class TestGame
 {
 	public static readonly string Assets = FindAssets();
 
+	/// <summary>
+	/// Every folder that a run of the tests makes, emptied when the run starts.
+	/// </summary>
+	private static readonly string Scratch = MakeScratch();
+
+	private static string MakeScratch()
+	{
+		string scratch = Path.Combine(Path.GetTempPath(), "game-tests");
+		if(Directory.Exists(scratch))
+		{
+			Directory.Delete(scratch, true);
+		}
+		return scratch;
+	}
+
 	private static string FindAssets()
 	{
 		string dir = AppContext.BaseDirectory;
@@ -42,7 +57,7 @@ static class TestGame
 		Application.dataPath = dataPath ?? Assets;
 		if(!keepSave)
 		{
-			Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "gametest" + Guid.NewGuid().ToString("N"));
+			Application.persistentDataPath = Path.Combine(Scratch, Guid.NewGuid().ToString("N"));
 		}
 		Engine.Output = null;
 		Engine.SceneBuilder = Scenes.Build;
@@ -57,7 +72,7 @@ static class TestGame
 	/// </summary>
 	public static string DataCopy()
 	{
-		string data = Path.Combine(Path.GetTempPath(), "gamedata" + Guid.NewGuid().ToString("N"));
+		string data = Path.Combine(Scratch, Guid.NewGuid().ToString("N"));
 		Directory.CreateDirectory(Path.Combine(data, "Resources", "Text"));
 		foreach(string file in new[] { "PNGXML.xml", "Text/stringtable.xml" })
 		{
