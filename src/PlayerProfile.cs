@@ -59,7 +59,11 @@ class PlayerProfile
 
 	public void Save()
 	{
-		XmlDocument doc = Read();
+		Write(Read());
+	}
+
+	private void Write(XmlDocument doc)
+	{
 		doc.DocumentElement.SetAttribute("new", _newProfile.ToString());
 		Directory.CreateDirectory(Application.persistentDataPath);
 		doc.Save(FilePath());
@@ -110,8 +114,6 @@ class PlayerProfile
 	{
 		XmlDocument doc = Read();
 		doc.DocumentElement.SetAttribute("cutscene", scene);
-		doc.DocumentElement.SetAttribute("new", _newProfile.ToString());
-		Directory.CreateDirectory(Application.persistentDataPath);
-		doc.Save(FilePath());
+		Write(doc);
 	}
 }
