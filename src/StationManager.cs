@@ -15,11 +15,6 @@ class StationManager
 		}
 	}
 
-	public List<Station> GetStations()
-	{
-		return _stations;
-	}
-
 	/// <summary>
 	/// null when the level has no station of the type.
 	/// </summary>

@@ -43,7 +43,6 @@ namespace UnityEngine
 		{
 			if (_input.Count > 0) _input.Dequeue()();
 			Time.deltaTime = deltaTime;
-			Time.time += deltaTime;
 			foreach (GameObject go in _objects.ToList())
 			{
 				foreach (Component c in go._components.ToList())
@@ -96,8 +95,8 @@ namespace UnityEngine
 		/// <summary>Down on one frame, up on the next.</summary>
 		public static void Click(float x, float y)
 		{
-			_input.Enqueue(() => { Input.mousePosition = new Vector3(x, y, 0); Input._down = Input._held = true; });
-			_input.Enqueue(() => { Input._held = false; Input._up = true; });
+			_input.Enqueue(() => { Input.mousePosition = new Vector3(x, y, 0); Input._down = true; });
+			_input.Enqueue(() => Input._up = true);
 		}
 
 		public static void Key(KeyCode key)

@@ -127,8 +127,6 @@ namespace UnityEngine
 
 		public T[] GetComponents<T>() where T : class { return _components.OfType<T>().ToArray(); }
 
-		internal IEnumerable<Component> Components() { return _components; }
-
 		/// <summary>Sets this object and every object below it active or inactive.</summary>
 		public void SetActiveRecursively(bool state)
 		{

@@ -37,7 +37,6 @@ namespace UnityEngine
 	{
 		private static readonly Stopwatch Clock = Stopwatch.StartNew();
 		public static float deltaTime;
-		public static float time;
 		public static float realtimeSinceStartup { get { return (float)Clock.Elapsed.TotalSeconds; } }
 	}
 
@@ -45,13 +44,12 @@ namespace UnityEngine
 	{
 		public static Vector3 mousePosition;
 		public static string inputString = "";
-		internal static bool _down, _held, _up;
+		internal static bool _down, _up;
 		internal static KeyCode _keyUp;
 
 		public static bool GetKeyUp(KeyCode key) { return key != KeyCode.None && _keyUp == key; }
 		public static bool GetButtonDown(string button) { return button == "Fire1" && _down; }
 		public static bool GetMouseButtonDown(int button) { return button == 0 && _down; }
-		public static bool GetMouseButton(int button) { return button == 0 && _held; }
 		public static bool GetMouseButtonUp(int button) { return button == 0 && _up; }
 	}
 

@@ -60,7 +60,8 @@ public class LevelTests
 	{
 		TestGame.Start("town1_2");
 		TestGame.Frames(1);
-		Station station = Assert.Single(Singleton.GetInstance()._stationManager.GetStations(), s => s._unusable);
+		StationManager stations = Singleton.GetInstance()._stationManager;
+		Station station = Assert.Single(new[] { stations.GetStation(stationType.STATION_BONE), stations.GetStation(stationType.STATION_MAKEUP) }, s => s._unusable);
 		Assert.Equal(15f - 0.02f, station._repairTime, 3);
 		TestGame.Frames(750);
 		Assert.False(station._unusable);
@@ -72,7 +73,7 @@ public class LevelTests
 	{
 		TestGame.Start("town2_1");
 		TestGame.Frames(1);
-		Assert.DoesNotContain(Singleton.GetInstance()._stationManager.GetStations(), s => s._unusable);
+		Assert.False(Singleton.GetInstance()._stationManager.GetStation(stationType.STATION_DRESS)._unusable);
 		Assert.Equal(875, Meter().pixelInset.x);
 		TestGame.Frames(750);
 		Assert.Equal(new List<int> { 200 }, Singleton.GetInstance()._noMessWindow._rewards);
