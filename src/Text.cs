@@ -2,7 +2,8 @@ using UnityEngine;
 
 /// <summary>
 /// A string on screen: a GUIText on its own object, placed by its centre on the layout with y from
-/// the bottom. Widths are measured as half the font size a character.
+/// the bottom. Widths are measured as half the font size a character. Nothing draws an outline, so
+/// an outline's colour and thickness are not kept.
 /// </summary>
 class Text
 {
@@ -11,7 +12,6 @@ class Text
 	private TextWrapMode _wrap;
 	private float _maxWidth;
 	private int _fontSize;
-	private Color _outlineColor;
 	public float _width;
 	public float _height;
 
@@ -31,7 +31,6 @@ class Text
 	public void TextWithOutline(string text, GameObject parent, string font, TextWrapMode wrap, float width, int outline)
 	{
 		NormalText(text, parent, font, wrap, width);
-		_outlineColor = ConsVariable.darkbrown;
 	}
 
 	/// <summary>
@@ -90,7 +89,6 @@ class Text
 	public void SetColor(Color color, Color outline)
 	{
 		_guiText.color = color;
-		_outlineColor = outline;
 	}
 
 	public void SetPosition(float x, float y)

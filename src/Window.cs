@@ -39,7 +39,7 @@ class Window : InputHandler
 	/// <summary>
 	/// A text centred across the panel at y from the top.
 	/// </summary>
-	public Text AddText(float y, string font)
+	private Text AddText(float y, string font)
 	{
 		Text text = new Text();
 		text.NormalText(string.Empty, _root, font, TextWrapMode.NEWLINE, PANEL_WIDTH - 40);
