@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// A unit quad mesh with one texture coordinate a corner.
+/// A unit quad mesh with one texture coordinate a corner, drawn with the texture.
 /// </summary>
 class ProceduralTexturedQuad : MonoBehaviour
 {
@@ -24,5 +24,12 @@ class ProceduralTexturedQuad : MonoBehaviour
 		mesh.uv = new Vector2[] { bottomLeftUv, topLeftUv, topRightUv, bottomRightUv };
 		mesh.triangles = new int[] { 0, 1, 2, 0, 2, 3 };
 		filter.mesh = mesh;
+
+		MeshRenderer meshRenderer = gameObject.GetComponent<MeshRenderer>();
+		if(meshRenderer == null)
+		{
+			meshRenderer = gameObject.AddComponent<MeshRenderer>();
+		}
+		meshRenderer.material.mainTexture = texture;
 	}
 }

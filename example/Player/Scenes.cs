@@ -32,7 +32,7 @@ static class Scenes
 	}
 
 	/// <summary>
-	/// Every shown sprite and text, by depth, and every playing sound.
+	/// Every shown sprite, text and quad, by depth, and every playing sound.
 	/// </summary>
 	public static void Dump()
 	{
@@ -41,6 +41,7 @@ static class Scenes
 		{
 			GUITexture t = o.GetComponent<GUITexture>();
 			GUIText s = o.GetComponent<GUIText>();
+			MeshRenderer q = o.GetComponent<MeshRenderer>();
 			if(t != null)
 			{
 				Engine.Output(string.Format(CultureInfo.InvariantCulture, "sprite {0} texture={1} rect={2} depth={3} alpha={4:0.##}",
@@ -50,6 +51,12 @@ static class Scenes
 			{
 				Engine.Output(string.Format(CultureInfo.InvariantCulture, "text \"{0}\" at ({1}, {2}) size={3}",
 					s.text.Replace("\n", "\\n"), o.transform.position.x, o.transform.position.y, s.fontSize));
+			}
+			if(q != null)
+			{
+				Texture texture = q.material.mainTexture;
+				Engine.Output(string.Format(CultureInfo.InvariantCulture, "quad {0} texture={1} position=({2:0.###}, {3:0.###}, {4})",
+					o.name, texture == null ? "none" : texture.name, o.transform.position.x, o.transform.position.y, o.transform.position.z));
 			}
 		}
 		foreach(AudioSource a in shown.SelectMany(o => o.GetComponents<AudioSource>()).Where(a => a.isPlaying))

@@ -93,4 +93,15 @@ namespace UnityEngine
 	{
 		public Mesh mesh;
 	}
+
+	public class Material : Object
+	{
+		public Texture mainTexture;
+	}
+
+	/// <summary>What would draw its object's mesh with its material.</summary>
+	public class MeshRenderer : Behaviour
+	{
+		public Material material = new Material();
+	}
 }

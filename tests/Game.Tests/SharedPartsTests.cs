@@ -194,25 +194,27 @@ public class SharedPartsTests
 	}
 
 	[Fact]
-	public void SpeedTestGathersScattersAndAddsSprites()
+	public void SpeedTestGathersScattersAndAddsSpritesAndTexturedQuads()
 	{
 		TestGame.Start("SpeedTest");
 		TestGame.Frames(1);
 		List<GUITexture> sprites() => Engine.Objects.Where(o => o.name.StartsWith("Sprite_")).Select(o => o.GetComponent<GUITexture>()).Where(t => t != null).ToList();
 		Assert.Equal(10, sprites().Count);
 		Engine.Key(KeyCode.S);
+		float before = Time.realtimeSinceStartup;
 		TestGame.Frames(1);
+		float taken = Time.realtimeSinceStartup - before;
 		Assert.All(sprites(), s => Assert.Equal(new Rect(300, 768 - 300 - 48, 64, 48), s.pixelInset));
-		Assert.Matches(@"^[0-9.E-]+$", Engine.Log.Last());
+		Assert.InRange(float.Parse(Engine.Log.Last()), 0f, taken);
 		Engine.Key(KeyCode.R);
 		TestGame.Frames(1);
-		Assert.Contains(sprites(), s => s.pixelInset.x != 300);
+		Assert.True(sprites().Select(s => s.pixelInset.x).Distinct().Count() > 1);
 		Engine.Key(KeyCode.W);
 		TestGame.Frames(1);
 		Assert.Equal(15, sprites().Count);
 		Engine.Key(KeyCode.Q);
 		TestGame.Frames(1);
-		Assert.Equal(5, Engine.Objects.Count(o => o.name.StartsWith("Quad_") && o.GetComponent<MeshFilter>().mesh.uv[1].y == 1));
+		Assert.Equal(5, Engine.Objects.Count(o => o.name.StartsWith("Quad_") && o.GetComponent<MeshRenderer>().material.mainTexture.name == "test"));
 	}
 
 	[Fact]
