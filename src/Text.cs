@@ -1,4 +1,5 @@
 using UnityEngine;
+using System.Linq;
 
 /// <summary>
 /// A string on screen: a GUIText on its own object, placed by its centre on the layout with y from
@@ -59,26 +60,33 @@ class Text
 		}
 		else if(_wrap == TextWrapMode.RESIZE)
 		{
-			SetTextWithResize(text);
+			FitWidth();
 		}
 	}
 
 	/// <summary>
-	/// Makes the font smaller until the text fits the width.
+	/// Sets the text as SetText does, then makes the font smaller until every line fits the width.
 	/// </summary>
 	public void SetTextWithResize(string text)
 	{
-		_guiText.text = text ?? string.Empty;
-		_guiText.fontSize = _fontSize;
+		SetText(text);
+		FitWidth();
+	}
+
+	private void FitWidth()
+	{
 		while(_guiText.fontSize > 1 && Measure(_guiText.text) > _maxWidth)
 		{
 			_guiText.fontSize--;
 		}
 	}
 
+	/// <summary>
+	/// The width of the widest line.
+	/// </summary>
 	private float Measure(string text)
 	{
-		return text.Length * _guiText.fontSize * 0.5f;
+		return text.Split('\n').Max(line => line.Length) * _guiText.fontSize * 0.5f;
 	}
 
 	public void SetColor(Color color)

@@ -1,3 +1,4 @@
+using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -65,6 +66,22 @@ public class HowToBuryTests
 		TestGame.Click(72, 376);
 		Assert.Contains("Bury the dead with care.", TestGame.Texts());
 		Assert.True(Shown("arrowleft_locked", 40));
+	}
+
+	[Fact]
+	public void ALongPageBodyIsBrokenIntoLinesAtItsFontSize()
+	{
+		string data = TestGame.DataCopy();
+		string table = Path.Combine(data, "Resources", "Text", "stringtable.xml");
+		File.WriteAllText(table, File.ReadAllText(table).Replace("Each customer waits at a station.", string.Join(" ", Enumerable.Repeat("Each customer waits.", 6))));
+		TestGame.Start("howtobury", dataPath: data);
+		TestGame.Frames(12);
+		TestGame.Click(952, 376);
+		GUIText body = Engine.Objects.Select(o => o.GetComponent<GUIText>()).Single(t => t != null && t.text.StartsWith("Each customer"));
+		Assert.Equal(18, body.fontSize);
+		// The body's box is 400 wide, and a character half the font size.
+		Assert.All(body.text.Split('\n'), line => Assert.InRange(line.Length * 9, 1, 400));
+		Assert.Equal(3, body.text.Split('\n').Length);
 	}
 
 	[Fact]

@@ -1,5 +1,8 @@
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Reflection;
+using System.Threading;
 using UnityEngine;
 using Xunit;
 
@@ -42,22 +45,16 @@ public class SplashTests
 	public void CustomSplashesFollowTheBuiltInOnes()
 	{
 		string data = TestGame.DataCopy();
-		string resources = Path.Combine(TestGame.Assets, "Resources");
-		Directory.CreateDirectory(Path.Combine(data, "Resources", "icons", "splash"));
-		Directory.CreateDirectory(Path.Combine(data, "Resources", "Images"));
-		File.Copy(Path.Combine(resources, "icons", "splash.xml"), Path.Combine(data, "Resources", "icons", "splash.xml"));
-		foreach(string image in new[] { "icons/splash/studio.png", "icons/splash/engine.png", "Images/black.png" })
-		{
-			File.Copy(Path.Combine(resources, image), Path.Combine(data, "Resources", image));
-		}
 		Directory.CreateDirectory(Path.Combine(data, "Splash"));
 		File.WriteAllText(Path.Combine(data, "Splash", "splash.xml"), "<splashes><splash filename='partner.png' time='1' x='0' y='0' w='1024' h='768'/></splashes>");
-		File.Copy(Path.Combine(resources, "Images/black.png"), Path.Combine(data, "Splash", "partner.png"));
+		File.Copy(Path.Combine(data, "Resources", "Images", "black.png"), Path.Combine(data, "Splash", "partner.png"));
 
 		TestGame.Start("Splash", dataPath: data);
 		TestGame.Frames(1);
-		// The custom splash is read in the background; frames here are much shorter than real ones.
-		System.Threading.Thread.Sleep(300);
+		// The custom splash is read in the background: wait until it is read.
+		SplashScreen splash = Engine.Objects.Select(o => o.GetComponent<SplashScreen>()).Single(s => s != null);
+		var reads = (List<WWW>) typeof(SplashScreen).GetField("_customSplashList", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(splash);
+		Assert.True(SpinWait.SpinUntil(() => reads.All(r => r.isDone), 5000));
 		TestGame.Frames(259);
 		Assert.InRange(Alpha("partner.png"), 0.01f, 1f);
 		TestGame.Frames(100);

@@ -68,15 +68,16 @@ static class TestGame
 	}
 
 	/// <summary>
-	/// A new data folder holding the resources that the Singleton reads, for a test's own files.
+	/// A new data folder holding a copy of the game's, for a test's own files.
 	/// </summary>
 	public static string DataCopy()
 	{
 		string data = Path.Combine(Scratch, Guid.NewGuid().ToString("N"));
-		Directory.CreateDirectory(Path.Combine(data, "Resources", "Text"));
-		foreach(string file in new[] { "PNGXML.xml", "Text/stringtable.xml" })
+		foreach(string file in Directory.GetFiles(Assets, "*", SearchOption.AllDirectories))
 		{
-			File.Copy(Path.Combine(Assets, "Resources", file), Path.Combine(data, "Resources", file));
+			string copy = data + file.Substring(Assets.Length);
+			Directory.CreateDirectory(Path.GetDirectoryName(copy));
+			File.Copy(file, copy);
 		}
 		return data;
 	}
