@@ -28,9 +28,13 @@ class ProfilesWindow : Window
 			}
 			_playerButtons.Clear();
 			SetTexts("profiles", string.Empty, true, false);
-			foreach(PlayerProfile profile in ProfileManager.GetInstance().GetAllPlayers())
+			List<PlayerProfile> players = ProfileManager.GetInstance().GetAllPlayers();
+			// Columns of four rows, side by side across the middle of the panel, above its buttons.
+			float left = 260 - 80 * ((players.Count + 3) / 4);
+			foreach(PlayerProfile profile in players)
 			{
-				Button button = AddButton("player", 180, 60 + 40 * _playerButtons.Count, "SelectPlayer", profile._playername);
+				int n = _playerButtons.Count;
+				Button button = AddButton("player", left + 160 * (n / 4), 60 + 40 * (n % 4), "SelectPlayer", profile._playername);
 				button._buttonText.SetText(profile._playername);
 				_playerButtons.Add(button);
 			}

@@ -9,7 +9,9 @@ using System.Reflection;
 /// </summary>
 class Window : InputHandler
 {
-	private const float WINDOW_Z = 5f;
+	// Above the screens (How To Bury from 10 up, a level's effects and queue up to 150, its coins at
+	// 250) and under the transition's fade (600); a window shown over another goes one above it.
+	private const float WINDOW_Z = 300f;
 	private const float PANEL_X = 262f;
 	private const float PANEL_Y = 234f;
 	private const float PANEL_WIDTH = 500f;
@@ -23,10 +25,16 @@ class Window : InputHandler
 	private object _target;
 	private string _confirmationAction;
 
+	/// <summary>
+	/// The windows shown, the last shown on top.
+	/// </summary>
+	private static List<Window> _shown = new List<Window>();
+
 	public void Build(string name, object target)
 	{
 		_target = target;
 		_root = new GameObject(name);
+		_root.transform.position = new Vector3(0, 0, WINDOW_Z);
 		Sprite panel = new Sprite();
 		panel.InitSprite(name + " panel", "Images/Windows/panel", _root);
 		panel.SetPosition(PANEL_X, PANEL_Y, PANEL_WIDTH, PANEL_HEIGHT);
@@ -59,7 +67,7 @@ class Window : InputHandler
 			Sprite image = new Sprite();
 			image.InitSprite(key + " button", "Images/Windows/button", _root);
 			image.SetPosition(PANEL_X + x, PANEL_Y + y, 140, 40);
-			image.SetZPosition(WINDOW_Z + 0.05f);
+			image.SetZPosition(_root.transform.position.z + 0.05f);
 			image.AddBoundingBoxBasedTexture();
 			images.Add(image);
 		}
@@ -94,6 +102,10 @@ class Window : InputHandler
 		{
 			return;
 		}
+		_shown.RemoveAll(window => !window.IsVisible());
+		float z = _shown.Count == 0 ? WINDOW_Z : _shown[_shown.Count - 1]._root.transform.position.z + 1;
+		_root.transform.position = new Vector3(0, 0, z);
+		_shown.Add(this);
 		_root.SetActiveRecursively(true);
 		foreach(Button button in _buttons)
 		{

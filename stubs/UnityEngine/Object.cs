@@ -89,7 +89,22 @@ namespace UnityEngine
 	public class Transform : Component
 	{
 		public Transform parent;
-		public Vector3 position;
+		private Vector3 _position;
+
+		/// <summary>Moving a transform moves the ones below it as far, as in the engine.</summary>
+		public Vector3 position
+		{
+			get { return _position; }
+			set
+			{
+				foreach (GameObject child in Engine._objects.Where(o => ReferenceEquals(o.transform.parent, this)).ToList())
+				{
+					Vector3 p = child.transform.position;
+					child.transform.position = new Vector3(p.x + value.x - _position.x, p.y + value.y - _position.y, p.z + value.z - _position.z);
+				}
+				_position = value;
+			}
+		}
 	}
 
 	public class GameObject : Object

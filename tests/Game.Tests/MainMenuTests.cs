@@ -53,6 +53,17 @@ public class MainMenuTests
 	}
 
 	[Fact]
+	public void AWindowShownOverAnotherDrawsAboveIt()
+	{
+		TestGame.Start();
+		Menu();
+		ILookup<string, float> depths = TestGame.Depths();
+		Assert.True(TestGame.OnTop("create window"));
+		Assert.True(depths.Where(d => !d.Key.EndsWith("window")).SelectMany(d => d).Max() < depths["profiles window"].Min());
+		Assert.True(depths["create window"].Max() < 600);
+	}
+
+	[Fact]
 	public void AnEmptyNameIsRefused()
 	{
 		TestGame.Start();
@@ -89,6 +100,46 @@ public class MainMenuTests
 		Assert.Equal("Bob", ProfileManager.GetInstance().GetActiveProfile()._playername);
 		Assert.Null(TestGame.Shown("black overlay"));
 		Assert.Contains("Bob", TestGame.Texts());
+	}
+
+	[Fact]
+	public void EachOfSixPlayersCanBeChosen()
+	{
+		string[] names = { "A", "B", "C", "D", "E", "F" };
+		TestGame.Start();
+		foreach(string name in names)
+		{
+			ProfileManager.GetInstance().AddProfile(name);
+		}
+		TestGame.Start(keepSave: true);
+		Menu();
+		// Two columns of four rows on the panel.
+		float[] x = { 432, 432, 432, 432, 592, 592 };
+		float[] y = { 454, 414, 374, 334, 454, 414 };
+		for(int i = 0; i < names.Length; i++)
+		{
+			TestGame.Click(512, CHANGE);
+			TestGame.Click(x[i], y[i]);
+			Assert.Equal(names[i], ProfileManager.GetInstance().GetActiveProfile()._playername);
+		}
+	}
+
+	[Fact]
+	public void AWindowOfAnEndedSceneIsNotReused()
+	{
+		TestGame.Start();
+		ProfileManager.GetInstance().AddProfile("Bob");
+		TestGame.Start("howtobury", keepSave: true);
+		TestGame.Frames(12);
+		Engine.Quit();
+		TestGame.Click(612, 284);
+		TestGame.Click(120, 53);
+		TestGame.Frames(50);
+		TestGame.Click(512, QUIT);
+		Assert.Contains("Are you sure you want to quit?", TestGame.Texts());
+		TestGame.Click(612, 284);
+		TestGame.Click(512, CHANGE);
+		Assert.Contains("Choose a player", TestGame.Texts());
 	}
 
 	[Fact]

@@ -105,8 +105,11 @@ public class SoundTests
 		Engine.Quit();
 		Assert.False(Engine.HasQuit);
 		Assert.Contains("Are you sure you want to quit?", TestGame.Texts());
+		Assert.True(TestGame.OnTop("confirmation window"));
+		// A window that is already open keeps what it asks.
+		Singleton.GetInstance()._confirmationWindow.SetString("confirmexit", "TEST", true, true);
 		Engine.Quit();
-		Assert.Equal(1, Engine.Objects.Count(o => o.name == "confirmation window"));
+		Assert.Contains("Test", TestGame.Texts());
 		TestGame.Click(412, 284);
 		Assert.True(Engine.HasQuit);
 	}

@@ -117,6 +117,24 @@ static class TestGame
 			.Select(o => o.GetComponent<GUITexture>()).FirstOrDefault(t => t != null);
 	}
 
+	/// <summary>
+	/// The depth of each shown sprite and text, by the name of its parent ("" for none).
+	/// </summary>
+	public static ILookup<string, float> Depths()
+	{
+		return Engine.Objects.Where(o => o.activeInHierarchy && (o.GetComponent<GUITexture>() != null || o.GetComponent<GUIText>() != null))
+			.ToLookup(o => o.transform.parent == null ? string.Empty : o.transform.parent.gameObject.name, o => o.transform.position.z);
+	}
+
+	/// <summary>
+	/// Whether every shown part of the window draws above every shown object outside it.
+	/// </summary>
+	public static bool OnTop(string window)
+	{
+		ILookup<string, float> depths = Depths();
+		return depths.Where(d => d.Key != window).SelectMany(d => d).Max() < depths[window].Min();
+	}
+
 	public static List<string> LoadedScenes()
 	{
 		return Engine.Log.Where(l => l.StartsWith("Scene loaded: ")).Select(l => l.Substring(14)).ToList();
