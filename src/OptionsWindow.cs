@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Shows the options' values, toggles fullscreen and closes.
+/// Shows the options' values, steps the music and effects volumes, toggles fullscreen and closes.
 /// </summary>
 class OptionsWindow : MonoBehaviour
 {
@@ -10,6 +10,8 @@ class OptionsWindow : MonoBehaviour
 	public void Init()
 	{
 		_window.Build("options window", this);
+		_window.AddButton("music", 80, 170, "StepVolume", "music");
+		_window.AddButton("effects", 280, 170, "StepVolume", "effects");
 		_window.AddButton("fullscreen", 80, 230, "ToggleFullScreen");
 		_window.AddButton("close", 280, 230, "Close");
 	}
@@ -51,6 +53,28 @@ class OptionsWindow : MonoBehaviour
 		Singleton.GetInstance()._optionsToggledFullscreen = true;
 		Screen.fullScreen = !Screen.fullScreen;
 		data._fullscreen = Screen.fullScreen;
+		data.SaveData();
+		UpdateFullScreen();
+	}
+
+	/// <summary>
+	/// Turns the music or the effects down by a quarter, and from silent back to full; what plays
+	/// takes the new volume, and it is saved.
+	/// </summary>
+	public void StepVolume(string sound)
+	{
+		Singleton singleton = Singleton.GetInstance();
+		OptionsData data = singleton._optionsData;
+		if(sound == "music")
+		{
+			data._bgmVolume = singleton._BGMvolume = data._bgmVolume <= 0 ? 1f : data._bgmVolume - 0.25f;
+			singleton._soundManagerGameobject.SetVolumeBGM(data._bgmVolume);
+		}
+		else
+		{
+			data._sfxVolume = singleton._SFXvolume = data._sfxVolume <= 0 ? 1f : data._sfxVolume - 0.25f;
+			singleton._soundManagerGameobject.SetVolumeSFX(data._sfxVolume);
+		}
 		data.SaveData();
 		UpdateFullScreen();
 	}

@@ -1,8 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// Tells a new player about the relaxed mode before the first level select; leaving it runs the
-/// leave callback.
+/// Tells a new player about the relaxed mode before the first level select; leaving it saves the
+/// profile, no longer new, and runs the leave callback.
 /// </summary>
 class RelaxedWindow : MonoBehaviour
 {
@@ -27,6 +27,7 @@ class RelaxedWindow : MonoBehaviour
 
 	public void Leave()
 	{
+		ProfileManager.GetInstance().GetActiveProfile().Save();
 		_window.Hide();
 	}
 

@@ -170,8 +170,14 @@ public class MainMenuTests
 		MenuWithProfile();
 		TestGame.Click(512, PLAY);
 		Assert.Contains("Relaxed mode", TestGame.Texts());
-		Assert.False(ProfileManager.GetInstance().GetActiveProfile()._newProfile);
 		TestGame.Click(512, 284);
+		TestGame.Frames(40);
+		Assert.Equal("LevelSelect", TestGame.LoadedScenes().Last());
+
+		TestGame.Start(keepSave: true);
+		Menu();
+		TestGame.Click(512, PLAY);
+		Assert.DoesNotContain("Relaxed mode", TestGame.Texts());
 		TestGame.Frames(40);
 		Assert.Equal("LevelSelect", TestGame.LoadedScenes().Last());
 	}
@@ -204,6 +210,38 @@ public class MainMenuTests
 		Singleton.GetInstance()._optionsData._fullscreen = false;
 		Singleton.GetInstance()._optionsData.LoadData();
 		Assert.True(Singleton.GetInstance()._optionsData._fullscreen);
+	}
+
+	[Fact]
+	public void OptionsStepTheVolumesAndKeepThem()
+	{
+		MenuWithProfile("Bob");
+		// A second player whose file does not read back, so that the menu plays its music.
+		File.WriteAllText(Application.persistentDataPath + "/profiles.xml", "<Profiles active='Bob'><Player name='Bob'/><Player name='Ann'/></Profiles>");
+		File.WriteAllText(Application.persistentDataPath + "/player_Ann.xml", "<Player");
+		TestGame.Start(keepSave: true);
+		Menu();
+		TestGame.Click(512, 284);
+		TestGame.Click(512, OPTIONS);
+		TestGame.Click(412, 344);
+		Assert.Contains("Music 75%  Effects 100%  Fullscreen off", TestGame.Texts());
+		Assert.Equal(0.75f * 0.4f, Engine.Objects.Single(o => o.name == "BGM").GetComponent<AudioSource>().volume, 3);
+		for(int i = 0; i < 4; i++)
+		{
+			TestGame.Click(612, 344);
+		}
+		Assert.Contains("Music 75%  Effects 0%  Fullscreen off", TestGame.Texts());
+		TestGame.Click(612, 284);
+		Assert.True(Engine.Objects.Single(o => o.name == "SFX_OneShots").GetComponents<AudioSource>().Last().mute);
+		TestGame.Click(512, OPTIONS);
+		TestGame.Click(612, 344);
+		Assert.Contains("Music 75%  Effects 100%  Fullscreen off", TestGame.Texts());
+
+		TestGame.Start(keepSave: true);
+		Menu();
+		TestGame.Click(512, 284);
+		TestGame.Click(512, OPTIONS);
+		Assert.Contains("Music 75%  Effects 100%  Fullscreen off", TestGame.Texts());
 	}
 
 	[Fact]
