@@ -2,7 +2,8 @@ using UnityEngine;
 
 /// <summary>
 /// The start of a level scene: takes the level from the level data, makes its stations, customers
-/// and item table, the station effects, and the repair side quest, which runs each frame.
+/// and item table, the station effects (hidden until played), and the repair side quest, which it
+/// tells and runs each frame, and plays the music of the level's town.
 /// </summary>
 class LevelScene : MonoBehaviour
 {
@@ -12,7 +13,8 @@ class LevelScene : MonoBehaviour
 	void Start()
 	{
 		Singleton singleton = Singleton.GetInstance();
-		singleton._currentLevel = new QLSManager().GetLevelDetails(_levelName);
+		QLSManager levels = new QLSManager();
+		singleton._currentLevel = levels.GetLevelDetails(_levelName);
 		singleton._qdsManager = new QDSManager();
 		singleton._stationManager = new StationManager(singleton._currentLevel);
 		singleton._customerManager = new CustomerManager(singleton._currentLevel);
@@ -26,10 +28,18 @@ class LevelScene : MonoBehaviour
 		foreach(stationType type in singleton._currentLevel._stations)
 		{
 			effects.PopulateBank(type);
+			if(effects.GetAnimationInPool(type) != null)
+			{
+				effects.GetAnimationInPool(type).SetVisible(false);
+			}
 		}
 
 		_repairs = new RepairManager();
 		_repairs.Setup(_levelName);
+		_repairs.OnBonnieEntry();
+
+		// The level's town is the first whose folder name the level's name holds.
+		singleton._soundManagerGameobject.PlayBGM(levels.GetBGM(levels._levels.FindIndex(town => _levelName.Contains(town))), true);
 	}
 
 	void Update()

@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Keeps the level's side quest and tells it.
+/// Keeps the level's side quest and tells it at the top of the screen.
 /// </summary>
 class ZombieWindow
 {
@@ -22,6 +22,23 @@ class ZombieWindow
 	public void ShowSideQuestInfo()
 	{
 		StringManager strings = Singleton.GetInstance()._stringManager;
-		Debug.Log(strings.GetStringFromTable(_sideQuestTitle) + ": " + strings.GetStringFromTable(_sideQuestText));
+		GameObject root = new GameObject("side quest");
+		AddText(root, strings.GetStringFromTable(_sideQuestTitle), "FontChizz34", 710);
+		AddText(root, strings.GetStringFromTable(_sideQuestText), "FontChizz22", 675);
+		if(_sideQuestLevel != -1)
+		{
+			AddText(root, strings.GetStringFromTable("sidequest_level") + " " + _sideQuestLevel, "FontChizz22", 645);
+		}
+	}
+
+	/// <summary>
+	/// A text centred across the screen at y from the bottom.
+	/// </summary>
+	private void AddText(GameObject root, string text, string font, float y)
+	{
+		Text t = new Text();
+		t.NormalText(text, root, font, TextWrapMode.NONE, 600);
+		t.SetPosition(512, y, ConsVariable.QueueNumbers);
+		t.SetColor(ConsVariable.lightyellow);
 	}
 }

@@ -29,8 +29,13 @@ public class LevelTests
 		Assert.False(arrange._graveVisible["grave2"]);
 	}
 
+	private static string Music()
+	{
+		return Engine.Objects.Single(o => o.name == "BGM").GetComponent<AudioSource>().clip.name;
+	}
+
 	[Fact]
-	public void ATonicRepairFreesTheStationAfterThirtySeconds()
+	public void ATonicRepairIsToldAndFreesTheStationAfterThirtySeconds()
 	{
 		TestGame.Start("town1_1");
 		TestGame.Frames(1);
@@ -39,20 +44,22 @@ public class LevelTests
 		Assert.Equal(0.5f, tonic.GetStationSprite().GetGameObject().GetComponent<GUITexture>().color.a);
 		Assert.InRange(Meter().pixelInset.width, 0f, 1f);
 		Assert.Contains(Engine.Objects, o => o.activeInHierarchy && o.name.StartsWith("Images/Effects/anim_repair"));
-		ZombieWindow quest = Singleton.GetInstance()._zombieWindow;
-		Assert.Equal(("sidequest_repair_title", "repair_tonic", 1), (quest._sideQuestTitle, quest._sideQuestText, quest._sideQuestLevel));
+		Assert.DoesNotContain(Engine.Objects, o => o.activeInHierarchy && o.name.StartsWith("Images/Effects/anim_dress"));
+		Assert.Equal(new[] { "Repair", "Fix the tonic station", "Station level 1" }, TestGame.Texts());
 		Assert.All(Singleton.GetInstance()._customerManager.GetAllCustomers(), c => Assert.Equal(2, c._patienceLevel));
+		Assert.Equal("town1", Music());
 
 		TestGame.Frames(750);
 		Assert.Equal(40, Meter().pixelInset.width, 0);
 		TestGame.Frames(750);
 		Assert.False(tonic._unusable);
-		Assert.Equal(new List<int> { 100 }, Singleton.GetInstance()._noMessWindow._rewards);
+		Assert.Contains("Repair +100", TestGame.Texts());
 		Assert.Equal(80, Meter().pixelInset.width);
 		Assert.DoesNotContain(Engine.Objects, o => o.activeInHierarchy && o.name.StartsWith("Images/Effects/anim_repair"));
 		TestGame.Frames(76);
 		Assert.Null(Meter());
-		TestGame.NoExceptions();
+		TestGame.Frames(75);
+		Assert.DoesNotContain("Repair +100", TestGame.Texts());
 	}
 
 	[Fact]
@@ -65,28 +72,45 @@ public class LevelTests
 		Assert.Equal(15f - 0.02f, station._repairTime, 3);
 		TestGame.Frames(750);
 		Assert.False(station._unusable);
-		Assert.Equal(new List<int> { 150 }, Singleton.GetInstance()._noMessWindow._rewards);
 	}
 
 	[Fact]
-	public void AnItemRepairFixesTheItemTable()
+	public void AnItemRepairFixesTheItemTableInFifteenSeconds()
 	{
 		TestGame.Start("town2_1");
 		TestGame.Frames(1);
-		Assert.False(Singleton.GetInstance()._stationManager.GetStation(stationType.STATION_DRESS)._unusable);
+		Assert.Equal(15f - 0.02f, Singleton.GetInstance()._powerupManager._repairTime, 3);
 		Assert.Equal(875, Meter().pixelInset.x);
+		Assert.Equal(new[] { "Repair", "Fix the item table" }, TestGame.Texts());
+		Assert.Equal("town2", Music());
 		TestGame.Frames(750);
-		Assert.Equal(new List<int> { 200 }, Singleton.GetInstance()._noMessWindow._rewards);
+		Assert.Contains("Repair +200", TestGame.Texts());
 	}
 
 	[Fact]
-	public void ALevelWithNoRepairHasNoBar()
+	public void ALevelWithNoRepairTellsNoSideQuest()
 	{
-		TestGame.Start("town2_2");
-		TestGame.Frames(2);
+		TestGame.Start("town1_0");
+		TestGame.Frames(1600);
 		Assert.DoesNotContain(Engine.Objects, o => o.name == "Repairs");
-		Assert.True(new RepairManager().Update());
-		TestGame.NoExceptions();
+		Assert.Empty(TestGame.Texts());
+	}
+
+	[Fact]
+	public void RewardsShowOneAtATimeInTheOrderQueued()
+	{
+		TestGame.Start();
+		NoMessWindow rewards = new NoMessWindow();
+		rewards.AddToQueue("first", "First", 1);
+		rewards.AddToQueue("second", "Second", 2);
+		rewards.AddToQueue("third", "Third", 3);
+		Assert.Equal(new[] { "First +1" }, TestGame.Texts());
+		TestGame.Frames(151);
+		Assert.Equal(new[] { "Second +2" }, TestGame.Texts());
+		TestGame.Frames(151);
+		Assert.Equal(new[] { "Third +3" }, TestGame.Texts());
+		TestGame.Frames(151);
+		Assert.Empty(TestGame.Texts());
 	}
 
 	[Fact]
