@@ -34,7 +34,6 @@ public class HowToBuryTests
 		Assert.True(Shown("arrowleft_locked", 40));
 		Assert.True(Shown("arrowright", 920));
 		Assert.Contains(Engine.Objects, o => o.name == "BGM" && o.GetComponent<AudioSource>().clip.name == "mainmenu");
-		TestGame.NoExceptions();
 	}
 
 	[Fact]
@@ -102,6 +101,5 @@ public class HowToBuryTests
 		Assert.Equal(new[] { "howtobury", "Flush", "mainmenu" }, TestGame.LoadedScenes());
 		Assert.Contains("Welcome", TestGame.Texts());
 		Assert.DoesNotContain(Engine.Objects, o => o.name == "BGM");
-		TestGame.NoExceptions();
 	}
 }

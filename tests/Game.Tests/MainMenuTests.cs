@@ -49,7 +49,6 @@ public class MainMenuTests
 		Assert.Equal("Bob", ProfileManager.GetInstance().GetActiveProfile()._playername);
 		Assert.True(ProfileManager.GetInstance().GetActiveProfile()._newProfile);
 		Assert.DoesNotContain("Type your name", TestGame.Texts());
-		TestGame.NoExceptions();
 	}
 
 	[Fact]
@@ -287,6 +286,5 @@ public class MainMenuTests
 		TestGame.Frames(50);
 		Assert.Equal(new[] { "mainmenu", "Flush", "howtobury" }, TestGame.LoadedScenes());
 		Assert.Contains("The story", TestGame.Texts());
-		TestGame.NoExceptions();
 	}
 }

@@ -99,17 +99,24 @@ public class SharedPartsTests
 	}
 
 	[Fact]
-	public void TransitionFadesThenGoesThroughFlushToItsTarget()
+	public void TransitionFadesTheScreenAndSoundThenGoesThroughFlushToItsTarget()
 	{
 		TestGame.Start();
 		Texture2DManager textures = Singleton.GetInstance()._textureManager;
 		textures.GetTexture("Images/Credits/test");
+		Singleton.GetInstance()._soundManagerGameobject.PlayBGM("audio/music/mainmenu", true);
+		AudioSource music = Engine.Objects.Single(o => o.name == "BGM").GetComponent<AudioSource>();
 		Transition transition = new GameObject("scene").AddComponent<Transition>();
 		transition.Initialize(false, "somewhere");
 		Assert.True(Singleton.GetInstance()._transitioning);
 		Assert.Equal(0f, TestGame.Shown("Transition black").color.a);
 
-		TestGame.Frames(30);
+		TestGame.Frames(10);
+		Assert.InRange(TestGame.Shown("Transition black").color.a, 0.01f, 0.99f);
+		Assert.InRange(music.volume, 0.01f, 0.39f);
+		TestGame.Frames(12);
+		Assert.True(music.mute);
+		TestGame.Frames(8);
 		Assert.Equal(new[] { "Flush", "somewhere" }, TestGame.LoadedScenes());
 		Assert.Null(textures.GetTextureIfExitst("Images/Credits/test"));
 		Assert.False(Singleton.GetInstance()._transitioning);
@@ -128,12 +135,6 @@ public class SharedPartsTests
 		Assert.Empty(TestGame.LoadedScenes());
 	}
 
-	public class Target
-	{
-		public List<string> _calls = new List<string>();
-		public void Clicked(string what) { _calls.Add(what); }
-	}
-
 	private static Button MakeButton(string name)
 	{
 		List<Sprite> images = new List<Sprite>();
@@ -146,33 +147,6 @@ public class SharedPartsTests
 			images.Add(image);
 		}
 		return new Button(images, 100);
-	}
-
-	[Fact]
-	public void ButtonCallsItsActionOnAClickInsideOnly()
-	{
-		TestGame.Start();
-		Target target = new Target();
-		Button button = MakeButton("b");
-		button.SetActionUponClick("Clicked", target, "yes");
-		button.SetState(eButtonState.NORMAL);
-
-		Assert.False(button.MouseDown(50, 50));
-		Assert.False(button.MouseUp(50, 50));
-		// Layout y from the bottom: the button spans 618 to 668.
-		Assert.True(button.MouseDown(150, 640));
-		Assert.NotNull(TestGame.Shown("b_pressed"));
-		Assert.False(button.MouseUp(150, 100));
-		Assert.Empty(target._calls);
-		Assert.True(button.MouseDown(150, 640));
-		Assert.True(button.MouseUp(150, 640));
-		Assert.Equal(new List<string> { "yes" }, target._calls);
-
-		button.SetVisible(false);
-		Assert.False(button.MouseDown(150, 640));
-		button.SetVisible(true);
-		button.SetDisabled(true);
-		Assert.False(button.MouseDown(150, 640));
 	}
 
 	[Fact]

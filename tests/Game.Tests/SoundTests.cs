@@ -86,18 +86,6 @@ public class SoundTests
 	}
 
 	[Fact]
-	public void ATransitionFadesTheSoundOut()
-	{
-		TestGame.Start();
-		Sound().PlayBGM("audio/music/mainmenu", true);
-		new GameObject("scene").AddComponent<Transition>().Initialize(false, "somewhere");
-		TestGame.Frames(10);
-		Assert.InRange(Sources("BGM")[0].volume, 0.01f, 0.39f);
-		TestGame.Frames(12);
-		Assert.True(Sources("BGM")[0].mute);
-	}
-
-	[Fact]
 	public void QuittingWithInputLayersAsksFirst()
 	{
 		TestGame.Start("howtobury");
@@ -138,10 +126,13 @@ public class SoundTests
 		Assert.True(Singleton.GetInstance()._fullscreen);
 		Assert.Contains("Music 100%  Effects 100%  Fullscreen on", TestGame.Texts());
 
+		// The window's own change: its frame only clears the window's mark, and the options take the
+		// screen's state the frame after, as a change from outside.
 		window.ToggleFullScreen();
-		Assert.True(Singleton.GetInstance()._optionsToggledFullscreen);
 		TestGame.Frames(1);
 		Assert.False(Singleton.GetInstance()._optionsToggledFullscreen);
-		Assert.False(Singleton.GetInstance()._optionsData._fullscreen);
+		Assert.True(Singleton.GetInstance()._fullscreen);
+		TestGame.Frames(1);
+		Assert.False(Singleton.GetInstance()._fullscreen);
 	}
 }

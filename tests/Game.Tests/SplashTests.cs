@@ -28,7 +28,6 @@ public class SplashTests
 		Assert.InRange(Alpha("engine"), 0.01f, 1f);
 		TestGame.Frames(150);
 		Assert.Equal(new[] { "Splash", "Flush", "IntroCinematics" }, TestGame.LoadedScenes());
-		TestGame.NoExceptions();
 	}
 
 	[Fact]

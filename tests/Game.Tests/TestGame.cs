@@ -59,7 +59,8 @@ static class TestGame
 		{
 			Application.persistentDataPath = Path.Combine(Scratch, Guid.NewGuid().ToString("N"));
 		}
-		Engine.Output = null;
+		// A script's exception is logged and the frame goes on, as in the engine; here it fails the test.
+		Engine.Output = line => Assert.False(line.StartsWith("Exception"), line);
 		Engine.SceneBuilder = Scenes.Build;
 		if(scene != null)
 		{
@@ -138,10 +139,5 @@ static class TestGame
 	public static List<string> LoadedScenes()
 	{
 		return Engine.Log.Where(l => l.StartsWith("Scene loaded: ")).Select(l => l.Substring(14)).ToList();
-	}
-
-	public static void NoExceptions()
-	{
-		Assert.DoesNotContain(Engine.Log, l => l.StartsWith("Exception"));
 	}
 }
