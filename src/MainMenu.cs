@@ -254,9 +254,9 @@ class MainMenu : MonoBehaviour, InputHandler
         Singleton.GetInstance()._promptWindow._repeatName = true;
         Singleton.GetInstance()._mainFileCorrupted = false;
         Singleton.GetInstance()._corruptedFiles.Clear();
-
-        Singleton.GetInstance()._soundManagerGameobject.PlayBGM("audio/music/mainmenu", true);
       }
+
+      Singleton.GetInstance()._soundManagerGameobject.PlayBGM("audio/music/mainmenu", true);
     }
   }
 

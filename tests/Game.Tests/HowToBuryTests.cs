@@ -100,6 +100,6 @@ public class HowToBuryTests
 		TestGame.Frames(50);
 		Assert.Equal(new[] { "howtobury", "Flush", "mainmenu" }, TestGame.LoadedScenes());
 		Assert.Contains("Welcome", TestGame.Texts());
-		Assert.DoesNotContain(Engine.Objects, o => o.name == "BGM");
+		Assert.Contains(Engine.Objects, o => o.name == "BGM" && o.GetComponent<AudioSource>().clip.name == "mainmenu");
 	}
 }

@@ -215,12 +215,6 @@ public class MainMenuTests
 	public void OptionsStepTheVolumesAndKeepThem()
 	{
 		MenuWithProfile("Bob");
-		// A second player whose file does not read back, so that the menu plays its music.
-		File.WriteAllText(Application.persistentDataPath + "/profiles.xml", "<Profiles active='Bob'><Player name='Bob'/><Player name='Ann'/></Profiles>");
-		File.WriteAllText(Application.persistentDataPath + "/player_Ann.xml", "<Player");
-		TestGame.Start(keepSave: true);
-		Menu();
-		TestGame.Click(512, 284);
 		TestGame.Click(512, OPTIONS);
 		TestGame.Click(412, 344);
 		Assert.Contains("Music 75%  Effects 100%  Fullscreen off", TestGame.Texts());
