@@ -80,7 +80,7 @@ internal class SoundManager : MonoBehaviour
         Assertion.AssertNotNull(audioClip, "BGM CLIP");
         audioSource.clip = audioClip;
         audioSource.loop = loop;
-        audioSource.volume = Singleton.GetInstance()._BGMvolume;
+        audioSource.volume = Singleton.GetInstance()._BGMvolume * 0.4f;
         audioSource.mute = Singleton.GetInstance()._BGMvolume <= 0f;
         audioSource.panLevel = 1f;
         audioSource.priority = 128;
@@ -231,8 +231,7 @@ internal class SoundManager : MonoBehaviour
             volume = 0f;
         }
 
-        // Music is scaled to 40% of the setting: 0.5 becomes 0.2. PlayBGM applies the stored
-        // volume without this scaling.
+        // Music is scaled to 40% of the setting: 0.5 becomes 0.2, as PlayBGM does.
         volume *= 0.4f;
         if (_bgmInstance == null)
         {

@@ -72,6 +72,10 @@ public class SoundTests
 		Assert.All(Sources("SFX").Concat(Sources("SFX_OneShots")), s => Assert.Equal(0.5f, s.volume));
 		Sound().SetVolumeSFX(0.01f);
 		Assert.All(Sources("SFX").Concat(Sources("SFX_OneShots")), s => Assert.True(s.mute));
+
+		Singleton.GetInstance()._BGMvolume = 0.5f;
+		Sound().PlayBGM("audio/music/mainmenu", true);
+		Assert.Equal(0.2f, Sources("BGM")[0].volume, 5);
 	}
 
 	[Fact]
