@@ -31,7 +31,7 @@ class StringManager
 			string value = null;
 
 			// The first cell is the key and every later cell overwrites the value, so the last
-			// cell wins; an empty cell fails on the null dereference after the log line.
+			// cell with text wins; an empty key cell leaves the row without a key.
 			foreach(XmlNode node in nodeList)
 			{  
 				//actual cell
@@ -41,7 +41,7 @@ class StringManager
 					Debug.LogError("nextchild = NULL");
 				}
 
-				XmlNode nextchild = firstchild.FirstChild;
+				XmlNode nextchild = firstchild == null ? null : firstchild.FirstChild;
 				if(nextchild == null)
 				{
 					Debug.Log("nextchild2 = NULL");
@@ -49,9 +49,9 @@ class StringManager
 
 				if(counter == 0) //key
 				{
-					key = nextchild.Value;
+					key = nextchild == null ? null : nextchild.Value;
 				}
-				else //text
+				else if(nextchild != null) //text
 				{
 					value = nextchild.Value;
 				}

@@ -10,10 +10,16 @@ public class SharedPartsTests
 	[Fact]
 	public void StringManagerFindsRowsByTheirFirstCell()
 	{
-		TestGame.Start();
+		string data = TestGame.DataCopy();
+		File.WriteAllText(Path.Combine(data, "Resources", "Text", "empty.xml"), "<Table><Row><Cell><Data>a</Data></Cell><Cell><Data>A</Data></Cell><Cell/></Row>"
+			+ "<Row><Cell><Data/></Cell><Cell><Data>B</Data></Cell></Row><Row><Cell><Data>c</Data></Cell><Cell><Data>C</Data></Cell></Row></Table>");
+		TestGame.Start(dataPath: data);
 		StringManager strings = Singleton.GetInstance()._stringManager;
 		Assert.Equal("Type your name", strings.GetStringFromTable("typename"));
 		Assert.Null(strings.GetStringFromTable("no such key"));
+		strings = new StringManager("Text/empty");
+		Assert.Equal("A", strings.GetStringFromTable("a"));
+		Assert.Equal("C", strings.GetStringFromTable("c"));
 	}
 
 	[Fact]
