@@ -231,7 +231,8 @@ public class Texture2DManager
 
 			if(_loadedTexture.ContainsKey(s))
 			{
-                _loadedTextureBytes.Remove(_loadedTexture[s]);
+                if(_loadedTextureBytes.Remove(_loadedTexture[s]))
+                    Object.Destroy(_loadedTexture[s],0.03f);
                 _loadedTextureResources.Remove(_loadedTexture[s]);
 				_loadedTexture.Remove(s);
 				
@@ -248,7 +249,10 @@ public class Texture2DManager
 		}
 		_destroyTextures.Clear();
 
-		
+		foreach (Texture2D tex in _loadedTextureBytes)
+		{
+			Object.Destroy(tex,0.03f);
+		}
         _loadedTextureBytes.Clear();
         _loadedTextureResources.Clear();
         _loadedTexture.Clear();

@@ -44,9 +44,17 @@ public class SharedPartsTests
 		string data = TestGame.DataCopy();
 		File.Copy(Path.Combine(TestGame.Assets, "Resources", "Images", "mainmenu", "bats.png"), Path.Combine(data, "Resources", "sheet.bytes"));
 		TestGame.Start(dataPath: data);
-		Texture2D sheet = new Texture2DManager().GetTexture("sheet");
+		Texture2DManager textures = new Texture2DManager();
+		Texture2D sheet = textures.GetTexture("sheet");
 		Assert.Equal(96, sheet.width);
 		Assert.Equal(32, sheet.height);
+
+		Texture2D other = new Texture2D(2, 2);
+		textures.AddTextureToPool("other", other);
+		textures.AddToDestroy("sheet");
+		textures.DestroyListedTextures();
+		TestGame.Frames(3);
+		Assert.True(sheet == null && other == null);
 	}
 
 	private static List<XmlNode> Nodes(string xml)
