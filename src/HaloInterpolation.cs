@@ -56,6 +56,7 @@ class HaloInterpolation : MonoBehaviour
 			return;
 		}
 		_spr.SetVisible(false);
+		reused = false;
 
 		// The callback is looked up by name through reflection; a missing method is skipped
 		// silently.
@@ -65,8 +66,8 @@ class HaloInterpolation : MonoBehaviour
 			mi.Invoke(_parent, _param);
 		}
 		
-		// When SetCallback was called again with the same parent (for example from inside the
-		// callback), the new registration is kept instead of cleared.
+		// When SetCallback was called again with the same parent from inside the callback, the new
+		// registration is kept instead of cleared.
 		if(!reused)
 		{
 			_parent = null;

@@ -127,9 +127,11 @@ public class HealthBar
 				_hideTimer.transform.parent = _parentGameObj.transform;
 			}
 			
-			// Only a health bar hides itself; each call adds a new timer component that hides the
-			// bar 1.5s later. A repair bar stays visible.
-			Countdowntimer comp = _hideTimer.AddComponent<Countdowntimer>();
+			// Only a health bar hides itself; each call restarts the one timer that hides the bar
+			// 1.5s later. A repair bar stays visible.
+			Countdowntimer comp = _hideTimer.GetComponent<Countdowntimer>();
+			if(comp == null)
+				comp = _hideTimer.AddComponent<Countdowntimer>();
 			comp.Initialize(1.5f, "SetVisible",_hideTimer, this, new object[]{false});
 			comp.StartTimer();
 		}

@@ -548,6 +548,11 @@ class HowToBury : MonoBehaviour, InputHandler
         // When clearing the page clear all the pages data and destroy all their associated assets
         foreach (Sprite2D s in _pageAssets)
         {
+            // Only a link's sprites have a parent: the group that ProcessPageLink made for it.
+            if (s.GetGameObject().transform.parent != null)
+            {
+                Object.Destroy(s.GetGameObject().transform.parent.gameObject);
+            }
             s.DestroySprite();
         }
         _pageAssets.Clear();

@@ -123,6 +123,7 @@ public class InterpolatedScale : MonoBehaviour
 	{
 		polled = 0.0f;
 		_update = false;
+		_reverse = true;
 		ApplyScaling (0.0f);
 	}
 

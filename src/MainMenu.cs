@@ -146,7 +146,7 @@ class MainMenu : MonoBehaviour, InputHandler
               newButton = new Button(spriteStateList, 50);
               // Achievement and credits buttons get no hover scale; all others grow to 1.05 by 1.1
               // when hovered.
-              if (!det._name.Contains("achievement") && !det._name.Contains("credits"))
+              if (!buttonName.Contains("achievement") && !buttonName.Contains("credits"))
               {
                 newButton.AddInterPolatedScale(buttonGroup, new Vector2(1, 1), new Vector2(1.05f, 1.1f));
 

@@ -158,7 +158,7 @@ public class RepairManager
     private void CreateParticles(Sprite target, float layer)
     {
         _repairParticles = new AnimatedSprite("recommend", "Images/Effects/anim_repair", _repairObject);
-        _repairParticles.SetZPosition(ConsVariable.QueueNumbers - 0.01f);
+        _repairParticles.SetZPosition(layer);
         Rect pixelInset = _targetSprite.GetPixelInset();
         _repairParticles.SetPosition(pixelInset.x + pixelInset.width / 2f - 10f, ConsVariable.SCREEN_HEIGHT - (pixelInset.y + pixelInset.height / 2f), true);
         _repairParticles.Play(true, 0.06f, "main", 0, false);
