@@ -26,12 +26,12 @@ class MainMenu : MonoBehaviour, InputHandler
 
   private BlackOverlay _black;
 
-  private float _layerNumber;
-
   /// <summary>
   /// Z depth handed to the next created element; each element bumps it by 0.001 so later layout
   /// entries draw above earlier ones.
   /// </summary>
+  private float _layerNumber;
+
   private bool _needLoad = true;
   private InputManager _inputmanager;
   private int _loadIdx;
@@ -42,7 +42,7 @@ class MainMenu : MonoBehaviour, InputHandler
     Singleton.GetInstance()._Interior = true;
     _inputmanager = Singleton.GetInstance()._inputManager;
 
-    BlankLoadLayer layer = gameObject.AddComponent<BlankLoadLayer>();
+    gameObject.AddComponent<BlankLoadLayer>();
   }
 
   /// <summary>
@@ -92,8 +92,8 @@ class MainMenu : MonoBehaviour, InputHandler
       string buttonName = null;
       // Layout entries are matched by substrings of their names: "filmstrip" makes an animation,
       // "text" with an underscore makes a label, and anything else becomes a plain sprite.
-      List<XmlNode> Nodes = XMLParser.ParseXMLByElementName("Images/mainmenu/mainmenu", "Canvas", "Rectangle");
-      foreach (XmlNode node in Nodes)
+      List<XmlNode> nodes = XMLParser.ParseXMLByElementName("Images/mainmenu/mainmenu", "Canvas", "Rectangle");
+      foreach (XmlNode node in nodes)
       {
         XMLNodeDetails det = XMLParser.GetNodeDetails(node);
 
@@ -124,13 +124,13 @@ class MainMenu : MonoBehaviour, InputHandler
           }
           else if (_clouds.Count == 0 && det._name.Contains("clouds"))
           {
-            Sprite d2Th1rd = new Sprite();
-            d2Th1rd.InitSprite(det._name, "Images/mainmenu/" + det._filename, null);
-            d2Th1rd.SetPosition(det._x + 1024, det._y, det._width, det._height);
-            d2Th1rd.SetZPosition(_layerNumber - 0.001f);
-            d2Th1rd.SetParentTransform(_backgroundGroup);
+            Sprite secondCloud = new Sprite();
+            secondCloud.InitSprite(det._name, "Images/mainmenu/" + det._filename, null);
+            secondCloud.SetPosition(det._x + GameConstants.SCREEN_WIDTH, det._y, det._width, det._height);
+            secondCloud.SetZPosition(_layerNumber - 0.001f);
+            secondCloud.SetParentTransform(_backgroundGroup);
             _clouds.Add(sprite);
-            _clouds.Add(d2Th1rd);
+            _clouds.Add(secondCloud);
           }
 
           // While a button is open, sprites go to its group and not to the background; the button
@@ -345,7 +345,7 @@ class MainMenu : MonoBehaviour, InputHandler
         // Hands start off screen; PlayHandAnimation starts only once both hands have been found,
         // whichever comes first in the file.
         anim.SetPosition(-150, 700, true);
-        if (_leftHand != null & _rightHand != null)
+        if (_leftHand != null && _rightHand != null)
         {
           PlayHandAnimation();
         }
@@ -452,38 +452,38 @@ class MainMenu : MonoBehaviour, InputHandler
       moveLeft = true;
     }
 
-    AnimatedSprite _hand = _leftHand;
+    AnimatedSprite hand = _leftHand;
 
     float startPos = 1100f;
     float endPos = -100f;
     if (moveLeft)
     {
-      _hand = _rightHand;
+      hand = _rightHand;
       startPos = -100f;
       endPos = 1100f;
     }
 
-    if (_hand == null)
+    if (hand == null)
     {
       return;
     }
 
-    _hand.Play(true, 0.06f, "main", 0, false);
+    hand.Play(true, 0.06f, "main", 0, false);
 
-    PointInterpolate interpolate = _hand.GetAnimationGroup().GetComponent<PointInterpolate>();
+    PointInterpolate interpolate = hand.GetAnimationGroup().GetComponent<PointInterpolate>();
 
     if (interpolate == null)
     {
-      interpolate = _hand.GetAnimationGroup().AddComponent<PointInterpolate>();
+      interpolate = hand.GetAnimationGroup().AddComponent<PointInterpolate>();
     }
 
 
-    interpolate.Initialize(new Vector2(startPos, 20), new Vector2(endPos, 20), 4, _hand);
+    interpolate.Initialize(new Vector2(startPos, 20), new Vector2(endPos, 20), 4, hand);
 
 
     GameObject anim_timer = new GameObject();
     anim_timer.name = "animation_hand_timer";
-    anim_timer.transform.parent = _hand.GetAnimationGroup().transform;
+    anim_timer.transform.parent = hand.GetAnimationGroup().transform;
 
     Countdowntimer countdown = anim_timer.GetComponent<Countdowntimer>();
     if (countdown == null)
@@ -517,7 +517,7 @@ class MainMenu : MonoBehaviour, InputHandler
     string scene = ProfileManager.GetInstance().GetActiveProfile().LoadCutsceneQueue();
     if (scene == string.Empty)
     {
-      scene = ("LevelSelect");
+      scene = "LevelSelect";
     }
     else
     {
@@ -564,7 +564,6 @@ class MainMenu : MonoBehaviour, InputHandler
   public void EnterOptions()
   {
     Debug.Log("Entering EnterOptions");
-    string blah = Singleton.GetInstance()._stringManager.GetStringFromTable("TEST");
 
 
     if (Singleton.GetInstance()._optionsWindow == null)
@@ -590,7 +589,7 @@ class MainMenu : MonoBehaviour, InputHandler
     {
       Singleton.GetInstance()._isEndCredits = false;
     }
-    string scene = ("CreditsAnimations");
+    string scene = "CreditsAnimations";
 
     trans.Initialize(false, scene);
   }
@@ -633,7 +632,7 @@ class MainMenu : MonoBehaviour, InputHandler
   public void HowToPlay()
   {
     Transition trans = gameObject.AddComponent<Transition>();
-    string scene = ("howtobury");
+    string scene = "howtobury";
     Debug.Log("TRANSITIONING TO: " + scene);
 
     trans.Initialize(false, scene);
@@ -788,9 +787,9 @@ class MainMenu : MonoBehaviour, InputHandler
       pos.x -= Time.deltaTime * _cloudspeed;
       // Wraps a cloud one screen width behind its partner; this relies on the 1024 spacing set
       // when the clouds were built.
-      if (pos.x <= -1024)
+      if (pos.x <= -GameConstants.SCREEN_WIDTH)
       {
-        pos.x = 1024;
+        pos.x = GameConstants.SCREEN_WIDTH;
       }
       sprite.SetPosition(pos.x, pos.y, false, true);
 
@@ -859,7 +858,7 @@ class MainMenu : MonoBehaviour, InputHandler
   public void ViewAchievements()
   {
     Transition trans = gameObject.AddComponent<Transition>();
-    string scene = ("achievements");
+    string scene = "achievements";
     Debug.Log("TRANSITIONING TO: " + scene);
 
     trans.Initialize(false, scene);
