@@ -58,15 +58,15 @@ public class HealthBar
 			// is kept with its original rect for repositioning.
 			if(nodeRect._name.Contains("health_meter"))
 			{
-				_healthRect = new Rect( ( float )nodeRect._x, ( float )nodeRect._y, 
-				                       ( float )nodeRect._width, ( float )nodeRect._height );
+				_healthRect = new Rect( nodeRect._x, nodeRect._y, 
+				                       nodeRect._width, nodeRect._height );
 				_healthSprite = tempSprite;
 			}
 			else
 			{
 				_spriteList.Add(tempSprite);
-				_originalRects.Add(new Rect ((float)nodeRect._x,(float)nodeRect._y,
-				                            (float)nodeRect._width,(float)nodeRect._height));
+				_originalRects.Add(new Rect (nodeRect._x,nodeRect._y,
+				                            nodeRect._width,nodeRect._height));
 			}
 		}
 		SetVisible(false);

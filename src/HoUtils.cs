@@ -19,8 +19,8 @@ internal class HoUtils
 		float x = screenX - SCREEN_WIDTH / 2;
 		float y = screenY - SCREEN_HEIGHT / 2;
 		
-		float worldX = (float)x / NUM_PIXELS_PER_WORLD_UNIT;
-		float worldY = (float)y / NUM_PIXELS_PER_WORLD_UNIT;
+		float worldX = x / NUM_PIXELS_PER_WORLD_UNIT;
+		float worldY = y / NUM_PIXELS_PER_WORLD_UNIT;
 		return new Vector3(worldX, worldY, 0);
 	}
 	

@@ -218,7 +218,7 @@ class HowToBury : MonoBehaviour, InputHandler
             // must come before its tab's three state images.
             string text = Singleton.GetInstance()._stringManager.GetStringFromTable("btn_" + _tutorialList[tutorialCount].name);
             Text t = new Text();
-            t.TextWithOutline(text, _backgroundGroup, "FontChizz22", TextWrapMode.NONE, 100, 1); ;
+            t.TextWithOutline(text, _backgroundGroup, "FontChizz22", TextWrapMode.NONE, 100, 1);
             t.SetColor(ConsVariable.orange, ConsVariable.whiteoutline);
 
             // At a horizontal scale below 1 the caption is moved up by 5 units, the same shift
