@@ -42,19 +42,19 @@ public class RepairManager
         foreach (XmlNode item in elementsByName)
         {
             XmlAttributeCollection attributes = item.Attributes;
-            string value = attributes.GetNamedItem("name").Value;
+            string levelName = attributes.GetNamedItem("name").Value;
             foreach (XmlNode childNode in item.ChildNodes)
             {
                 // Keys are the level name, so a level with two RepairItem children throws on the
                 // second Add.
                 if (childNode.Name == "RepairItem")
                 {
-                    XmlAttributeCollection attributes2 = childNode.Attributes;
-                    string value2 = attributes2.GetNamedItem("name").Value;
-                    string value3 = attributes2.GetNamedItem("textid").Value;
-                    _repairDictionary.Add(value, value2);
-                    _repairTextID.Add(value, value3);
-                    _rewardsDictionary.Add(value, int.Parse(attributes2.GetNamedItem("reward").Value));
+                    XmlAttributeCollection repairAttributes = childNode.Attributes;
+                    string repairName = repairAttributes.GetNamedItem("name").Value;
+                    string textID = repairAttributes.GetNamedItem("textid").Value;
+                    _repairDictionary.Add(levelName, repairName);
+                    _repairTextID.Add(levelName, textID);
+                    _rewardsDictionary.Add(levelName, int.Parse(repairAttributes.GetNamedItem("reward").Value));
                 }
             }
         }
@@ -71,7 +71,7 @@ public class RepairManager
             return;
         }
 
-        int level2 = -1;
+        int stationLevel = -1;
         _targetSprite = null;
         float layer = ConsVariable.EffectsLayer;
         // Checked in order Tonic, Item, Activity against the repair name; a name matching several
@@ -93,7 +93,7 @@ public class RepairManager
             _repairType = 1;
             // Stored level plus one is what the side-quest info shows; it stays -1 for the item
             // table.
-            level2 = (int)_targStation._stationLevel + 1;
+            stationLevel = _targStation._stationLevel + 1;
         }
         else if (_repairDictionary[level].Contains("Item"))
         {
@@ -121,11 +121,11 @@ public class RepairManager
             _targetSprite = _targStation.GetStationSprite();
             layer = _targStation._zEnd + 0.01f;
             _repairType = 3;
-            level2 = (int)_targStation._stationLevel + 1;
+            stationLevel = _targStation._stationLevel + 1;
         }
 
         // Nothing below runs if no branch found a target, so bar, particles and reward stay unset.
-        if (!(_targetSprite == null))
+        if (_targetSprite != null)
         {
             _repairObject = new GameObject();
             _repairObject.name = "Repairs";
@@ -140,7 +140,7 @@ public class RepairManager
             CreateParticles(_targetSprite, layer);
             if (Singleton.GetInstance()._zombieWindow != null)
             {
-                Singleton.GetInstance()._zombieWindow.SetSideQuestInfo("sidequest_repair_title", _repairTextID[level], level2);
+                Singleton.GetInstance()._zombieWindow.SetSideQuestInfo("sidequest_repair_title", _repairTextID[level], stationLevel);
             }
             else
             {
@@ -207,19 +207,19 @@ public class RepairManager
     public bool Update()
     {
         float deltaTime = Time.deltaTime;
-        float num = 1f;
-        bool flag = false;
+        float progress = 1f;
+        bool finished = false;
         if (_repairType == 1 || _repairType == 3)
         {
             _targStation._repairTime -= deltaTime;
             // Progress counts up as remaining time counts down: with 30 s max and 12 s left, 1 -
             // 12/30 = 0.6.
-            num = 1f - _targStation._repairTime / _maxTime;
+            progress = 1f - _targStation._repairTime / _maxTime;
         }
         else if (_repairType == 2)
         {
             Singleton.GetInstance()._powerupManager._repairTime -= deltaTime;
-            num = 1f - Singleton.GetInstance()._powerupManager._repairTime / _maxTime;
+            progress = 1f - Singleton.GetInstance()._powerupManager._repairTime / _maxTime;
         }
         else
         {
@@ -228,24 +228,24 @@ public class RepairManager
 
         // Completion runs once: _repairType is reset to 0 below, so later calls return at the else
         // branch.
-        if (num >= 1f)
+        if (progress >= 1f)
         {
-            num = 1f;
-            flag = true;
+            progress = 1f;
+            finished = true;
             _repairParticles.GetAnimationGroup().SetActiveRecursively(false);
             if (_targStation != null)
             {
                 _targStation.StationUnUsable(false);
             }
 
-            GameObject gameObject = new GameObject();
-            gameObject.name = "repair_hidetimer";
-            gameObject.transform.parent = _repairObject.transform;
+            GameObject hideTimer = new GameObject();
+            hideTimer.name = "repair_hidetimer";
+            hideTimer.transform.parent = _repairObject.transform;
             object[] parameters = new object[1] { false };
-            Countdowntimer countdowntimer = gameObject.AddComponent<Countdowntimer>();
+            Countdowntimer countdowntimer = hideTimer.AddComponent<Countdowntimer>();
             // The bar stays visible for 1.5 s after completion, then the timer calls
             // SetVisible(false) on it.
-            countdowntimer.Initialize(1.5f, "SetVisible", gameObject, _repairBar, parameters);
+            countdowntimer.Initialize(1.5f, "SetVisible", hideTimer, _repairBar, parameters);
             countdowntimer.StartTimer();
             _repairType = 0;
             if (Singleton.GetInstance()._noMessWindow != null)
@@ -254,8 +254,8 @@ public class RepairManager
             }
         }
 
-        _repairBar.AdjustHealthRatio(num);
-        return flag;
+        _repairBar.AdjustHealthRatio(progress);
+        return finished;
     }
 
     public void Destroy()
