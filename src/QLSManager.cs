@@ -24,12 +24,12 @@ internal class QLSManager
 
     public QLSManager()
     {
-        List<XmlNode> elementsByName = XMLParser.ParseXMLByElementName("Images/LevelDetails/Interior/levelsets", "Levels", "LevelData");
+        List<XmlNode> levelSets = XMLParser.ParseXMLByElementName("Images/LevelDetails/Interior/levelsets", "Levels", "LevelData");
         // Each town's folder name keys three structures at once, so a duplicate folder name throws
         // on the first Add.
-        for (int i = 0; i < elementsByName.Count; i++)
+        for (int i = 0; i < levelSets.Count; i++)
         {
-            XmlAttributeCollection attributes = elementsByName[i].Attributes;
+            XmlAttributeCollection attributes = levelSets[i].Attributes;
             _levelsPerTown.Add(attributes.GetNamedItem("foldername").Value, 0);
             _levels.Add(attributes.GetNamedItem("foldername").Value);
             _bgmDictionary.Add(attributes.GetNamedItem("foldername").Value, attributes.GetNamedItem("bgm").Value);
@@ -73,32 +73,32 @@ internal class QLSManager
             }
         }
 
-        string contents2 = Resources.Load("Images/LevelDetails/arrangezombiedata").ToString();
-        XmlDocument xmlDocument2 = new XmlDocument();
-        xmlDocument2.LoadXml(contents2);
-        XmlNodeList elementsByTagName2 = xmlDocument2.GetElementsByTagName("ArrangeZombieData");
-        foreach (XmlNode item2 in elementsByTagName2)
+        string arrangeContents = Resources.Load("Images/LevelDetails/arrangezombiedata").ToString();
+        XmlDocument arrangeDocument = new XmlDocument();
+        arrangeDocument.LoadXml(arrangeContents);
+        XmlNodeList arrangeElements = arrangeDocument.GetElementsByTagName("ArrangeZombieData");
+        foreach (XmlNode arrangeItem in arrangeElements)
         {
-            foreach (XmlNode childNode2 in item2)
+            foreach (XmlNode arrangeNode in arrangeItem)
             {
-                if (!childNode2.Name.Contains("Level"))
+                if (!arrangeNode.Name.Contains("Level"))
                 {
                     continue;
                 }
 
                 // Arrange levels are kept apart from _levelsMap, so the same name may appear in
                 // both files without a duplicate-key error.
-                LevelDetails levelDetails2 = new LevelDetails(childNode2.Attributes);
-                _arrangeLevelsMap.Add(levelDetails2.GetLevelName(), levelDetails2);
-                foreach (XmlNode childNode3 in childNode2)
+                LevelDetails arrangeLevel = new LevelDetails(arrangeNode.Attributes);
+                _arrangeLevelsMap.Add(arrangeLevel.GetLevelName(), arrangeLevel);
+                foreach (XmlNode arrangeChild in arrangeNode)
                 {
-                    if (childNode3.Name.Contains("Customer"))
+                    if (arrangeChild.Name.Contains("Customer"))
                     {
-                        levelDetails2.SetArrangementLevel(childNode3);
+                        arrangeLevel.SetArrangementLevel(arrangeChild);
                     }
-                    else if (childNode3.Name.Contains("Grave"))
+                    else if (arrangeChild.Name.Contains("Grave"))
                     {
-                        levelDetails2.SetStationVisibility(childNode3);
+                        arrangeLevel.SetStationVisibility(arrangeChild);
                     }
                 }
             }
