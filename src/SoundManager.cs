@@ -25,7 +25,7 @@ internal class SoundManager : MonoBehaviour
 
     private void Awake()
     {
-        base.name = "SoundManager";
+        name = "SoundManager";
         // Keeps music and caches alive across scenes; the listener and BGM object are children so
         // they persist too.
         Object.DontDestroyOnLoad(this);
@@ -34,14 +34,14 @@ internal class SoundManager : MonoBehaviour
             GameObject original = (GameObject)Resources.Load("Prefab/SoundListner");
             _iListner = (GameObject)Object.Instantiate(original);
             _iListner.name = "listner";
-            _iListner.transform.parent = base.transform;
+            _iListner.transform.parent = transform;
         }
 
         if (_bgmInstance == null)
         {
             _bgmInstance = (GameObject)Object.Instantiate(_soundPrefab);
             _bgmInstance.name = "BGM";
-            _bgmInstance.transform.parent = base.transform;
+            _bgmInstance.transform.parent = transform;
         }
     }
 
@@ -57,7 +57,7 @@ internal class SoundManager : MonoBehaviour
         {
             _bgmInstance = (GameObject)Object.Instantiate(_soundPrefab);
             _bgmInstance.name = "BGM";
-            _bgmInstance.transform.parent = base.transform;
+            _bgmInstance.transform.parent = transform;
         }
 
         // A timestamp entry is only added here, starting at 0.
@@ -72,10 +72,9 @@ internal class SoundManager : MonoBehaviour
             return;
         }
 
-        AudioSource audioSource = null;
         // Reuses the single BGM source, so a new track replaces the current one instead of
         // layering.
-        audioSource = _bgmInstance.GetComponent<AudioSource>();
+        AudioSource audioSource = _bgmInstance.GetComponent<AudioSource>();
         AudioClip audioClip = (AudioClip)Resources.Load(bgm, typeof(AudioClip));
         Assertion.AssertNotNull(audioClip, "BGM CLIP");
         audioSource.clip = audioClip;
@@ -118,7 +117,7 @@ internal class SoundManager : MonoBehaviour
             {
                 _oneShotSFXInstance = new GameObject();
                 _oneShotSFXInstance.name = "SFX_OneShots";
-                _oneShotSFXInstance.transform.parent = base.transform;
+                _oneShotSFXInstance.transform.parent = transform;
             }
 
             // Each one-shot gets its own AudioSource so overlapping effects do not cut each other
@@ -142,11 +141,10 @@ internal class SoundManager : MonoBehaviour
         {
             _sfxInstance = (GameObject)Object.Instantiate(_soundPrefab);
             _sfxInstance.name = "SFX";
-            _sfxInstance.transform.parent = base.transform;
+            _sfxInstance.transform.parent = transform;
         }
 
-        AudioSource audioSource2 = null;
-        audioSource2 = _sfxInstance.GetComponent<AudioSource>();
+        AudioSource audioSource2 = _sfxInstance.GetComponent<AudioSource>();
         Assertion.AssertNotNull(audioClip, "SFX CLIP");
         audioSource2.clip = audioClip;
         audioSource2.loop = loop;
@@ -285,7 +283,7 @@ internal class SoundManager : MonoBehaviour
         // confirmation window is shown instead.
         if (Singleton.IsInitialized() && Singleton.GetInstance()._handleAppQuit && Singleton.GetInstance()._inputManager != null && Singleton.GetInstance()._inputManager.GetLayerCount() > 0)
         {
-            bool flag = false;
+            bool windowShownAtRest = false;
             if (Singleton.GetInstance()._confirmationWindow == null)
             {
                 ConfirmationWindow confirmationWindow = new ConfirmationWindow();
@@ -295,10 +293,10 @@ internal class SoundManager : MonoBehaviour
             else
             {
                 // When the window is already visible and at rest, its text is left as is.
-                flag = (Singleton.GetInstance()._confirmationWindow._movement._state == windowState.CLOSED || Singleton.GetInstance()._confirmationWindow._movement._state == windowState.NORMAL) && Singleton.GetInstance()._confirmationWindow.IsVisible();
+                windowShownAtRest = (Singleton.GetInstance()._confirmationWindow._movement._state == windowState.CLOSED || Singleton.GetInstance()._confirmationWindow._movement._state == windowState.NORMAL) && Singleton.GetInstance()._confirmationWindow.IsVisible();
             }
 
-            if (!flag)
+            if (!windowShownAtRest)
             {
                 Singleton.GetInstance()._confirmationWindow.SetString("confirmexit", "exitgame", true, true);
                 Singleton.GetInstance()._confirmationWindow.SetConfirmationAction("ExitGame");
