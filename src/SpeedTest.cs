@@ -51,13 +51,13 @@ public class SpeedTest : MonoBehaviour {
 	{
 		for (int i = 0 ; i < amount; i++)
 		{
-			GameObject index = new GameObject("Sprite_" + i);
-			index.transform.parent = sprites.transform;
+			GameObject spriteObject = new GameObject("Sprite_" + i);
+			spriteObject.transform.parent = sprites.transform;
 			
 			Sprite sample = new Sprite();
 			sample.InitSprite("Sprite_" + i, imageSource, null);
 			sample.SetZPosition(0);
-			sample.SetParentTransform(index);
+			sample.SetParentTransform(spriteObject);
 			
 			// Sprites are placed in pixel-like units from 0 to 900, while quads use world units
 			// from 0 to 1.
@@ -72,14 +72,14 @@ public class SpeedTest : MonoBehaviour {
 	{
 		for (int i = 0 ; i < amount; i++)
 		{	
-			GameObject index = new GameObject("Quad_" + i);
-			index.transform.parent = quads.transform;
+			GameObject quadObject = new GameObject("Quad_" + i);
+			quadObject.transform.parent = quads.transform;
 			
 			// Random.Range with floats includes both ends, so quads land anywhere in the unit
 			// square.
-			index.transform.position = new Vector3(Random.Range(0f,1f),Random.Range(0f,1f),0);
+			quadObject.transform.position = new Vector3(Random.Range(0f,1f),Random.Range(0f,1f),0);
 
-			ProceduralTexturedQuad quad = index.AddComponent<ProceduralTexturedQuad>();
+			ProceduralTexturedQuad quad = quadObject.AddComponent<ProceduralTexturedQuad>();
 			quad.topLeftUv = new Vector2(0,1);
 			quad.topRightUv = new Vector2(1,1);
 			quad.bottomRightUv = new Vector2(1,0);
@@ -89,7 +89,7 @@ public class SpeedTest : MonoBehaviour {
 			
 			quad.GenerateMesh();
 			
-			_quadList.Add(index);
+			_quadList.Add(quadObject);
 		}
 	}
 
@@ -143,34 +143,34 @@ public class SpeedTest : MonoBehaviour {
 
 	void SortSprites()
 	{
-		foreach(Sprite index in _spriteList)
+		foreach(Sprite sprite in _spriteList)
 		{
-			index.SetPosition(300,300, false, true);
+			sprite.SetPosition(300,300, false, true);
 		}
 	}
 	
 	void SortQuads()
 	{
-		foreach(GameObject index in _quadList)
+		foreach(GameObject quadObject in _quadList)
 		{
-			index.transform.position = new Vector3(0.5f,0.5f,0);
+			quadObject.transform.position = new Vector3(0.5f,0.5f,0);
 		}
 	}
 
 	
 	void RandomizeSprites()
 	{
-		foreach(Sprite index in _spriteList)
+		foreach(Sprite sprite in _spriteList)
 		{
-			index.SetPosition(Random.Range(0,900), Random.Range(0,900), false, true);
+			sprite.SetPosition(Random.Range(0,900), Random.Range(0,900), false, true);
 		}
 	}
 	
 	void RandomizeQuads()
 	{		
-		foreach(GameObject index in _quadList)
+		foreach(GameObject quadObject in _quadList)
 		{
-			index.transform.position = new Vector3(Random.Range(0f,1f),Random.Range(0f,1f),0);
+			quadObject.transform.position = new Vector3(Random.Range(0f,1f),Random.Range(0f,1f),0);
 		}
 	}
 
