@@ -32,13 +32,13 @@ class StationParticleEffectsManager
 			
 			// Spaces are stripped from the station name so the key matches the station name as
 			// looked up in GetOffset; a duplicate name in the data throws from Add.
-			string _name = att.GetNamedItem("station").Value;
-			_name = _name.Replace(" ", string.Empty);
+			string name = att.GetNamedItem("station").Value;
+			name = name.Replace(" ", string.Empty);
 
 			float xstart = float.Parse(att.GetNamedItem("offsetX").Value);
 			float ystart = float.Parse(att.GetNamedItem("offsetY").Value);
 			
-			_offsets.Add(_name, new Vector2(xstart, ystart));
+			_offsets.Add(name, new Vector2(xstart, ystart));
 		}
 
 		// Maps each station type to the animation name, which is also the file name under
@@ -75,19 +75,19 @@ class StationParticleEffectsManager
 		{
 			// Builds six coins, Coin0 to Coin5, all on the same curve.
 			for(int i=0;  i <= 5; i++){
-				Sprite _rotatingStuff = new Sprite();
-				_rotatingStuff.InitSprite("coin","Images/Particles/coin");
-				_rotatingStuff.SetPosition( 0,0,false,true );
-				_rotatingStuff.SetZPosition( 250f );
+				Sprite coin = new Sprite();
+				coin.InitSprite("coin","Images/Particles/coin");
+				coin.SetPosition( 0,0,false,true );
+				coin.SetZPosition( 250f );
 				
 				
-				BezierInterpolation bezier = _rotatingStuff.GetGameObject().AddComponent<BezierInterpolation>();
+				BezierInterpolation bezier = coin.GetGameObject().AddComponent<BezierInterpolation>();
 				bezier._time = 1f;
 				List<Vector2> positions = new List<Vector2>();
 				positions.Add(new Vector2( 1024.0f, 768.0f ));
 				positions.Add(new Vector2( 512.0f, 384.0f ));
 				positions.Add(new Vector2( 1024.0f, 0.0f ));
-				bezier.Initialize(positions,_rotatingStuff);
+				bezier.Initialize(positions,coin);
 				bezier.fadeOutAt = 0.70f;
 				bezier.fadeOutAtTill = 0.95f;
 				bezier._hideAfterPlaying = true;
@@ -98,10 +98,10 @@ class StationParticleEffectsManager
 
 				// Coins start hidden and are shown only when a caller picks one up through
 				// GetMovingSprite.
-				_rotatingStuff.GetGameObject().SetActiveRecursively(false);
-				_rotatingStuff.GetGameObject().transform.parent = _stationAnimationEffects.transform;
+				coin.GetGameObject().SetActiveRecursively(false);
+				coin.GetGameObject().transform.parent = _stationAnimationEffects.transform;
 				
-				_effects.Add("Coin"+i ,_rotatingStuff);
+				_effects.Add("Coin"+i ,coin);
 			}
 		}
 		
@@ -204,8 +204,6 @@ class StationParticleEffectsManager
 			if(anim == null)
 			{
 				anim = new AnimatedSprite(_stationAvailable[type],"Images/Effects/"+_stationAvailable[type], _stationAnimationEffects);
-				anim.SetZPosition(ConsVariable.EffectsLayer);
-
 				anim.SetZPosition(ConsVariable.EffectsLayer);
 				
 				AddAnimationToPool(type,anim);
