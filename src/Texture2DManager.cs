@@ -24,13 +24,13 @@ public class Texture2DManager
 
 		foreach(XmlNode node in nodeXML){
 			XmlAttributeCollection att = node.Attributes;
-			string _name = att.GetNamedItem("name").Value;
+			string name = att.GetNamedItem("name").Value;
 			// Keys drop the ".png" extension so they match resource paths, which have no
 			// extension.
-			_name = _name.Replace(".png",string.Empty);
-			float _width = float.Parse(att.GetNamedItem("width").Value);
-			float _height = float.Parse(att.GetNamedItem("height").Value);
-			_textureSizes.Add(_name, new Vector2(_width,_height));
+			name = name.Replace(".png",string.Empty);
+			float width = float.Parse(att.GetNamedItem("width").Value);
+			float height = float.Parse(att.GetNamedItem("height").Value);
+			_textureSizes.Add(name, new Vector2(width,height));
 		}
 
 		_destroyTextures.Clear();
@@ -241,9 +241,6 @@ public class Texture2DManager
 				{
 					_textureSizes.Remove(s);
 				}
-
-				_loadedTexture[s] = null;
-				_loadedTexture.Remove(s);
 			}
 
 		}
