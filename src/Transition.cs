@@ -18,7 +18,7 @@ class Transition : MonoBehaviour {
 		_black = new Sprite2D();	
 		_black.InitSprite("Transition black","Images/black");
 		// Covers the 1024x768 screen at Z 600 so it stays above the other layers.
-		_black.SetPosition (0,0,1024,768,false);
+		_black.SetPosition (0,0,GameConstants.SCREEN_WIDTH,GameConstants.SCREEN_HEIGHT,false);
 		_black.SetZPosition(600);
 		Fadeout fade = _black.GetGameObject ().AddComponent<Fadeout> ();
 		fade.fading = fading;
