@@ -31,7 +31,6 @@ class SplashScreen : MonoBehaviour
 		for (int i = 0; i < processes.Length; ++i)
 		{
 			string processName = string.Empty;
-			bool success = true;
 
 			try
 			{
@@ -39,16 +38,12 @@ class SplashScreen : MonoBehaviour
 			}
 			catch (System.InvalidOperationException)
 			{
-				success = false;
 				continue;
 			}
 
-			if (success)
+			if (processName == proc.ProcessName)
 			{
-				if (processName == proc.ProcessName)
-				{
-					count++;
-				}
+				count++;
 			}
 		}
 
