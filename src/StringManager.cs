@@ -21,9 +21,9 @@ class StringManager
 		
 		doc.LoadXml(xmlasString);
 		
-		XmlNodeList nodeArray = doc.GetElementsByTagName("Row");
+		XmlNodeList rows = doc.GetElementsByTagName("Row");
 		
-		foreach(XmlNode nodeList in nodeArray)
+		foreach(XmlNode row in rows)
 		{
 			int counter = 0;
 
@@ -32,7 +32,7 @@ class StringManager
 
 			// The first cell is the key and every later cell overwrites the value, so the last
 			// cell with text wins; an empty key cell leaves the row without a key.
-			foreach(XmlNode node in nodeList)
+			foreach(XmlNode node in row)
 			{  
 				//actual cell
 				XmlNode firstchild = node.FirstChild;
